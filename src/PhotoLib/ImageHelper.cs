@@ -1,0 +1,578 @@
+using System;
+using System.Linq;
+using System.Windows;
+using System.Windows.Media;
+using System.Windows.Ink;
+using System.Windows.Media.Imaging;
+using System.Windows.Shapes;
+using System.Windows.Media.Effects;
+
+using System.IO;
+using System.Windows.Media.Animation;
+using System.Windows.Threading;
+using System.Windows.Controls;
+using PhotoLib;
+using ShaderEffectLibrary;
+using System.Runtime.CompilerServices;
+
+
+
+namespace PhotoLib
+{
+    /// <summary>
+    /// Static helpers that load, compose, resize, rotate and re-encode images with WPF imaging,
+    /// plus extension methods on BitmapFrame used by the pipelines below.
+    /// </summary>
+    public static class ImageHelper
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void SaveVisual(string path, FrameworkElement img, int quality)
+        {
+            BitmapEncoder encoder;
+            string extension = System.IO.Path.GetExtension(path).ToLower();
+
+            // Extension matching is case-insensitive because of ToLower; any unknown extension
+            // still writes PNG bytes under the given name.
+            switch (extension)
+            {
+                case ".png": encoder = new PngBitmapEncoder(); break;
+                case ".jpg": encoder = new JpegBitmapEncoder(); ((JpegBitmapEncoder)encoder).QualityLevel = quality; break;
+                case ".jpeg": encoder = new JpegBitmapEncoder(); ((JpegBitmapEncoder)encoder).QualityLevel = quality; break;
+
+                case ".gif": encoder = new GifBitmapEncoder(); break;
+                case ".bmp": encoder = new BmpBitmapEncoder(); break;
+
+                default: encoder = new PngBitmapEncoder(); break;
+
+
+            }
+
+            // Size is read before the layout transform is set, so the output bitmap keeps the
+            // element's current size rather than the scaled one.
+            double width = img.ActualWidth; double height = img.ActualHeight;
+
+            // Scales the element so its layout becomes 300 by 300; a zero ActualWidth or
+            // ActualHeight gives an infinite scale factor.
+            img.LayoutTransform = new ScaleTransform((300f / width),
+                    (300f / height));
+            img.UpdateLayout();
+
+            RenderTargetBitmap renderbitmap = new RenderTargetBitmap((int)width, (int)height, 96, 96, PixelFormats.Pbgra32);
+            DrawingVisual drawingvisual = new DrawingVisual();
+            using (DrawingContext context = drawingvisual.RenderOpen())
+            {
+                // A VisualBrush lets the element be painted into a separate visual without
+                // reparenting it.
+                context.DrawRectangle(new VisualBrush(img), null, new System.Windows.Rect(new System.Windows.Point(0, 0), new System.Windows.Point(width, height)));
+                context.Close();
+            }
+
+            renderbitmap.Render(drawingvisual);
+            encoder.Frames.Add(BitmapFrame.Create(renderbitmap));
+            using (Stream stream = File.Create(path))
+            {
+                encoder.Save(stream);
+
+            }
+            renderbitmap.Clear();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void SaveBitmapFrame(string path, BitmapFrame img, int quality)
+        {
+            BitmapEncoder encoder;
+            string extension = System.IO.Path.GetExtension(path).ToLower();
+
+            switch (extension)
+            {
+                case ".png": encoder = new PngBitmapEncoder(); break;
+                case ".jpg": encoder = new JpegBitmapEncoder(); ((JpegBitmapEncoder)encoder).QualityLevel = quality; break;
+                case ".jpeg": encoder = new JpegBitmapEncoder(); ((JpegBitmapEncoder)encoder).QualityLevel = quality; break;
+
+                case ".gif": encoder = new GifBitmapEncoder(); break;
+                case ".bmp": encoder = new BmpBitmapEncoder(); break;
+
+                default: encoder = new PngBitmapEncoder(); break;
+
+
+            }
+
+            using (Stream stream = File.Create(path))
+            {
+                encoder.Frames.Add(img);
+                encoder.Save(stream);
+
+            }
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void ProcessImage(string inPath, string outPath,
+        int maxX, int maxY, int rotation, int quality, Effect effect, string watermarkPath)
+        {
+            // Reading all bytes first releases the input file at once, so outPath may be the same
+            // as inPath.
+            using (MemoryStream photoStream = new MemoryStream(System.IO.File.ReadAllBytes(inPath)))
+            {
+
+                // ReadBitmapFrame returns null after showing a message when decoding fails, and
+                // the next line would then throw on the null photo.
+                BitmapFrame photo = ReadBitmapFrame(photoStream);
+
+                DrawingVisual bottomVisual = new DrawingVisual();
+                DrawingVisual topVisual = new DrawingVisual();
+
+                DrawingContext bottomDC = bottomVisual.RenderOpen();
+                DrawingContext topDC = topVisual.RenderOpen();
+                bottomDC.DrawImage(photo, new System.Windows.Rect(0, 0, photo.PixelWidth, photo.PixelHeight));
+
+                bottomDC.Close();
+                BitmapSource bottomBitmap = new RenderTargetBitmap(photo.PixelWidth, photo.PixelHeight, 96, 96, PixelFormats.Default);
+                ((RenderTargetBitmap)bottomBitmap).Render(bottomVisual);
+
+                //////Water
+                if (watermarkPath != null)
+                {
+                    using (Stream waterStream = System.IO.File.Open(watermarkPath, FileMode.Open))
+                    {
+                        BitmapImage waterBitmap = new BitmapImage();
+                        waterBitmap.BeginInit();
+                        waterBitmap.StreamSource = waterStream;
+                        waterBitmap.CacheOption = BitmapCacheOption.OnLoad;
+                        waterBitmap.EndInit();
+
+                        topDC.DrawImage(waterBitmap, new Rect(0, 0, photo.PixelWidth, photo.PixelHeight));
+
+                    }
+                }
+
+
+
+                topDC.Close();
+                BitmapSource topBitmap = new RenderTargetBitmap(photo.PixelWidth, photo.PixelHeight, 96, 96, PixelFormats.Default);
+                ((RenderTargetBitmap)topBitmap).Render(topVisual);
+
+                BitmapFrame outFrame;
+
+                if (watermarkPath != null)
+                {
+                    // The watermark layer is rendered separately so BlendBitmaps can combine the
+                    // two full-size bitmaps.
+                    outFrame = BitmapFrame.Create(DrawImageHelper.BlendBitmaps(bottomBitmap, topBitmap));
+
+
+                }
+                else
+                {
+                    outFrame = BitmapFrame.Create(bottomBitmap);
+
+                }
+
+                int outWidth = photo.PixelWidth;
+                int outHeight = photo.PixelHeight;
+
+                // For a quarter turn, the limits are swapped through the aspect ratio so the
+                // bounds apply to the rotated image. With maxX 800 and maxY 600 on a 4000x3000
+                // photo, the limits become 2250 and 5333.
+                if (rotation == 90 || rotation == 270)
+                {
+
+                    AspectResize(ref outWidth, ref outHeight, Convert.ToInt32(outHeight * ((float)maxY / maxX)), (int)(outWidth * ((float)maxX / maxY)));
+                }
+                else
+                {
+                    AspectResize(ref outWidth, ref outHeight, maxX, maxY);
+                }
+
+                // The rotation happens after the output size is computed, and Draw places the
+                // rotated bitmap into a target of that size.
+                TransformedBitmap btf = new TransformedBitmap(outFrame, new RotateTransform(rotation));
+                SaveBitmapFrame(outPath, BitmapFrame.Create(
+                    (new RenderTargetBitmap(outWidth, outHeight, 96, 96, PixelFormats.Default) { }).Draw(btf)
+                    ), quality);
+                photo.Clear();
+
+
+
+            }
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void ProcessImage(string inPath, string outPath, string watermarkText,
+       int maxX, int maxY, int rotation, int quality, string effect, Control overlay = null, string watermarkPath = null)
+        {
+            using (MemoryStream photoStream = new MemoryStream(System.IO.File.ReadAllBytes(inPath)))
+            {
+
+                BitmapFrame photo = ReadBitmapFrame(photoStream);
+
+                Effect effObj = null;
+                switch (effect)
+                {
+                    case "Invert": effObj = (new InvertEffect { }); break;
+                }
+                DrawingVisual bottomVisual = new DrawingVisual();
+                DrawingVisual topVisual = new DrawingVisual();
+
+                DrawingContext bottomDC = bottomVisual.RenderOpen();
+                DrawingContext topDC = topVisual.RenderOpen();
+                bottomDC.DrawImage(photo, new System.Windows.Rect(0, 0, photo.PixelWidth, photo.PixelHeight));
+
+                if (watermarkPath != null)
+                {
+                    using (Stream waterStream = System.IO.File.Open(watermarkPath, FileMode.Open))
+                    {
+                        BitmapImage waterBitmap = new BitmapImage();
+                        waterBitmap.BeginInit();
+                        waterBitmap.StreamSource = waterStream;
+                        waterBitmap.CacheOption = BitmapCacheOption.OnLoad;
+                        waterBitmap.EndInit();
+                        double effWidth, effHeight;
+                        //fit to minimum dimention
+                        DrawImageHelper.CalcOverlayScaleRatio(photo.PixelWidth, photo.PixelHeight, waterBitmap.PixelWidth, waterBitmap.PixelHeight, out effWidth, out effHeight);
+                        double topX = (photo.PixelWidth - effWidth) / 2;
+                        double leftY = (photo.PixelHeight - effHeight) / 2;
+                        topDC.DrawImage(waterBitmap, new Rect(topX, leftY, effWidth, effHeight));
+                    }
+                }
+
+
+
+                // A null watermarkText is not equal to "" and reaches DrawText, which then fails.
+                if (watermarkText != "")
+                {
+                    // The text is tilted by 10 degrees. It is drawn twice, first in black and then
+                    // in white, offset by weight/100 pixels (4 for a weight of 400), which gives a
+                    // shadow.
+                    topDC.PushTransform(new RotateTransform(10));
+                    topDC.DrawText(new FormattedText(watermarkText,
+                        System.Globalization.CultureInfo.GetCultureInfo(1033), FlowDirection.LeftToRight,
+                        new Typeface(overlay.FontFamily, overlay.FontStyle, overlay.FontWeight, overlay.FontStretch),
+                        overlay.FontSize, Brushes.Black), new Point(0, 0));
+                    topDC.DrawText(new FormattedText(watermarkText,
+                    System.Globalization.CultureInfo.GetCultureInfo(1033), FlowDirection.LeftToRight,
+                    new Typeface(overlay.FontFamily, overlay.FontStyle, overlay.FontWeight, overlay.FontStretch),
+                    overlay.FontSize, Brushes.White), new Point(0 + overlay.FontWeight.ToOpenTypeWeight() / 100, 0 + overlay.FontWeight.ToOpenTypeWeight() / 100));
+                    topDC.Pop();
+                }
+
+                topDC.Close();
+                // The overlay must be closed before it is drawn into the bottom context. The
+                // bottom context must stay open until this composite is added.
+                bottomDC.DrawImage((new DrawingVisual() { Opacity = .2f }).DrawEffect(topVisual, effObj ?? null),
+                    new Rect(0, 0, photo.PixelWidth, photo.PixelHeight)
+                    );
+                bottomDC.Close();
+
+                BitmapSource bottomBitmap = new RenderTargetBitmap(photo.PixelWidth, photo.PixelHeight, 96, 96, PixelFormats.Default);
+                ((RenderTargetBitmap)bottomBitmap).Render(bottomVisual);
+
+
+
+                int outWidth = photo.PixelWidth;
+                int outHeight = photo.PixelHeight;
+
+                if (rotation == 90 || rotation == 270)
+                {
+
+                    AspectResize(ref outWidth, ref outHeight, Convert.ToInt32(outHeight * ((float)maxY / maxX)), (int)(outWidth * ((float)maxX / maxY)));
+                }
+                else
+                {
+                    AspectResize(ref outWidth, ref outHeight, maxX, maxY);
+                }
+
+                TransformedBitmap btf = new TransformedBitmap(BitmapFrame.Create(bottomBitmap), new RotateTransform(rotation));
+                SaveBitmapFrame(outPath, BitmapFrame.Create(
+                    (new RenderTargetBitmap(outWidth, outHeight, 96, 96, PixelFormats.Default) { }).Draw(btf)
+                    ), quality);
+
+
+
+            }
+
+        }
+
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+         public static string GetThumbnail(string fileName, int maxX, int maxY, 
+             int rotation, bool createThumbs, string destFolder, bool ignoreRotation, string thumbNamePrefix="")
+         {
+             string thumbFilePath;
+             using (Stream photoStream = System.IO.File.Open(fileName, FileMode.Open))
+             {
+
+                 BitmapFrame photo = BitmapFrame.Create(photoStream,
+                             BitmapCreateOptions.None, BitmapCacheOption.None);
+
+                 BitmapSource thumbnail = photo.Thumbnail;
+                 int outWidth;
+                    int outHeight;
+                 TransformedBitmap transformedBitmap;
+
+                 if (thumbnail == null)
+                 {
+                     outWidth = photo.PixelWidth;
+                         outHeight = photo.PixelHeight;
+                         
+                         if (ignoreRotation == false)
+                         {
+                             outWidth = photo.PixelWidth;
+                             outHeight = photo.PixelHeight;
+                         }
+                         if (rotation == 90 || rotation == 270)
+                         {
+
+                             // This swaps the ratio the other way round compared with ProcessImage
+                             // (maxX/maxY on height), so the rotated bounds here differ from that
+                             // method.
+                             AspectResize(ref outWidth, ref outHeight, Convert.ToInt32(outHeight * ((float)maxX / maxY)), (int)(outWidth * ((float)maxY / maxX)));
+                         }
+                         else
+                         {
+                             AspectResize(ref outWidth, ref outHeight, maxX, maxY);
+                         }
+                      
+                         transformedBitmap = new TransformedBitmap(photo, new RotateTransform(rotation));
+
+                         thumbnail = new RenderTargetBitmap(outWidth, outHeight, 96, 96, PixelFormats.Default).Draw(transformedBitmap);
+
+                 }
+                 else
+                 {
+                         outWidth = thumbnail.PixelWidth;
+                         outHeight = thumbnail.PixelHeight;
+
+                         // Unless rotation is ignored, sizing starts from the full photo
+                         // dimensions even when an embedded thumbnail exists.
+                         if (ignoreRotation == false)
+                         {
+                             outWidth = photo.PixelWidth;
+                             outHeight = photo.PixelHeight;
+
+                         }
+
+                       
+
+                         if (rotation == 90 || rotation == 270)
+                         {
+
+                             AspectResize(ref outWidth, ref outHeight, Convert.ToInt32(outHeight * ((float)maxX / maxY)), (int)(outWidth * ((float)maxY / maxX)));
+                         }
+                         else
+                         {
+                             AspectResize(ref outWidth, ref outHeight, maxX, maxY);
+                         }
+
+                         transformedBitmap = new TransformedBitmap(BitmapFrame.Create(thumbnail), new RotateTransform(rotation));
+                         thumbnail = new RenderTargetBitmap(outWidth, outHeight, 96, 96, PixelFormats.Default).Draw(transformedBitmap);
+                     
+                 }
+                                 
+                 // The file name comes from the frame's hash code, so it is not stable across runs
+                 // and may collide.
+                 thumbFilePath = destFolder + @"\"+thumbNamePrefix + photo.GetHashCode() + ".jpg";      
+                 
+               
+                 photo.Clear();
+
+                 if (createThumbs)
+                 {
+                     SaveBitmapFrame(thumbFilePath, BitmapFrame.Create(thumbnail), 100);
+                     return thumbFilePath;
+                 }
+                 else
+                 {
+                     // In this path transformedBitmap wraps the rotated source, not the resized
+                     // thumbnail.
+                     return BitmapFrame.Create(transformedBitmap).ToByteArray().serialize<string>();
+                 }
+
+             }
+
+
+
+         }
+
+         [MethodImpl(MethodImplOptions.NoInlining)]
+         public static ImageSource GetThumbnailClone(string fileName, int maxX, int maxY)
+         {
+
+             using (Stream photoStream = System.IO.File.Open(fileName, FileMode.Open))
+             {
+
+                 BitmapFrame photo = BitmapFrame.Create(photoStream,
+                             BitmapCreateOptions.None, BitmapCacheOption.Default);
+
+                 BitmapSource thumbnail = photo.Thumbnail;
+
+                 if (thumbnail == null)
+                 {
+
+                     int outWidth = photo.PixelWidth;
+                     int outHeight = photo.PixelHeight;
+
+
+                     AspectResize(ref outWidth, ref outHeight, maxX, maxY);
+
+                     TransformedBitmap transformedBitmap = new TransformedBitmap(photo, new RotateTransform(0));
+                     
+                     thumbnail=new RenderTargetBitmap(outWidth, outHeight, 96, 96, PixelFormats.Default)
+                                 .Draw(transformedBitmap).Clone();
+
+                    
+                 }
+
+                 photo.Clear();
+
+                 return thumbnail;
+
+             }
+
+
+
+         }
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void AspectResize(ref int sizeX, ref int sizeY, int maxX, int maxY)
+        {
+
+            if (sizeX > maxX)
+            {
+                // Rounds to the nearest value, with ties going to even, through Convert.ToInt32.
+                // The width check runs first, so the height check sees the already reduced height.
+                sizeY = Convert.ToInt32((maxX / (double)sizeX) * (double)sizeY);
+                sizeX = maxX;
+            }
+
+            if (sizeY > maxY)
+            {
+                sizeX = Convert.ToInt32((maxY / (double)sizeY) * (double)sizeX);
+                sizeY = maxY;
+
+            }
+        }
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static BitmapFrame Draw(this BitmapFrame photo, params Drawing[] drawings)
+         {
+             DrawingVisual bottomVisual = new DrawingVisual();
+
+             DrawingContext bottomDC = bottomVisual.RenderOpen();
+             bottomDC.DrawImage(photo, new System.Windows.Rect(0, 0, photo.PixelWidth, photo.PixelHeight));
+
+             for (int i = 0; i < drawings.Length; i++)
+             {
+                 bottomDC.DrawDrawing(drawings[i]);
+             }
+             bottomDC.Close();
+
+             BitmapSource bottomBitmap = new RenderTargetBitmap(photo.PixelWidth, photo.PixelHeight, 96, 96, PixelFormats.Default);
+             ((RenderTargetBitmap)bottomBitmap).Render(bottomVisual);
+
+             return BitmapFrame.Create(bottomBitmap);
+         }
+
+       [MethodImpl(MethodImplOptions.NoInlining)]
+        public static BitmapFrame Draw(this BitmapFrame photo,int width, int height,params Drawing[] drawings)
+         {
+             
+             DrawingVisual bottomVisual = new DrawingVisual();
+
+             DrawingContext bottomDC = bottomVisual.RenderOpen();
+             bottomDC.DrawImage(photo, new System.Windows.Rect(0, 0, width, height));
+
+             for (int i = 0; i < drawings.Length; i++)
+             {
+                 bottomDC.DrawDrawing(drawings[i]);
+             }
+             bottomDC.Close();
+             RenderTargetBitmap bottomBitmap = new RenderTargetBitmap(width, height, 96, 96, PixelFormats.Default);
+             bottomBitmap.Render(bottomVisual);
+
+             return BitmapFrame.Create(bottomBitmap);
+         }
+
+
+        
+
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static BitmapFrame ReadBitmapFrame(MemoryStream photoStream)
+        {
+
+            try
+            {
+                using (photoStream)
+                {           
+                    return BitmapFrame.Create(photoStream,
+                               BitmapCreateOptions.IgnoreImageCache, BitmapCacheOption.OnLoad);
+                }
+
+            }
+            catch (NotSupportedException e)
+            {
+                MessageBox.Show(e.Message, "ImageReadError", MessageBoxButton.OK, MessageBoxImage.Stop); 
+                return null;
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.Message, "ImageReadError", MessageBoxButton.OK, MessageBoxImage.Stop); 
+                return null;
+            }
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static BitmapFrame Resize(this BitmapFrame photo, int width, int height, double offsetX, double offsetY)
+        {
+            DrawingVisual drawingVisual = new DrawingVisual();
+            DrawingContext drawingContext = drawingVisual.RenderOpen();
+
+            drawingContext.DrawImage(photo, new System.Windows.Rect(offsetX, offsetY,
+                                    width, height));
+
+            drawingContext.Close();
+
+            return BitmapFrame.Create((new RenderTargetBitmap(width, height, 96, 96, PixelFormats.Default)).Draw(drawingVisual));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static BitmapFrame Resize(this BitmapFrame photo, int width, int height)
+        {
+            return BitmapFrame.Create(
+                 (new RenderTargetBitmap(width, height, 96, 96, PixelFormats.Default)).Draw(photo)
+                 );
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static byte[] ToByteArray(this BitmapFrame targetFrame)
+        {
+            using (var memStream = new MemoryStream())
+            {
+                BitmapEncoder photoEncoder = new JpegBitmapEncoder(); 
+                        ((JpegBitmapEncoder)photoEncoder).QualityLevel = 100;
+                photoEncoder.Frames.Add(targetFrame);
+     
+                photoEncoder.Save(memStream);
+
+                try
+                {
+                    return memStream.ToArray();
+                }
+                finally
+                {
+                    memStream.Close();
+
+                }
+            }
+        }
+
+        
+    }
+}
