@@ -9,6 +9,11 @@ using System.ComponentModel;
 namespace PhotoLib
 {
   /// <summary>
+  /// The condition that Utilities.WaitUntilCondition polls.
+  /// </summary>
+  public delegate bool ConditionHandler();
+
+  /// <summary>
   /// Helpers that run work off the calling thread.
   /// </summary>
   public static class Utilities

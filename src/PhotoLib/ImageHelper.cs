@@ -21,7 +21,8 @@ namespace PhotoLib
 {
     /// <summary>
     /// Static helpers that load, compose, resize, rotate and re-encode images with WPF imaging,
-    /// plus extension methods on BitmapFrame used by the pipelines below.
+    /// plus the extension methods on BitmapFrame, RenderTargetBitmap and DrawingVisual that the
+    /// pipelines below use.
     /// </summary>
     public static class ImageHelper
     {
@@ -573,6 +574,61 @@ namespace PhotoLib
             }
         }
 
-        
+        /// <summary>
+        /// Draws the source stretched to the target's pixel size, and returns the target.
+        /// </summary>
+        public static RenderTargetBitmap Draw(this RenderTargetBitmap target, BitmapSource source)
+        {
+            DrawingVisual visual = new DrawingVisual();
+            using (DrawingContext context = visual.RenderOpen())
+            {
+                context.DrawImage(source, new Rect(0, 0, target.PixelWidth, target.PixelHeight));
+            }
+            return target.Draw(visual);
+        }
+
+        public static RenderTargetBitmap Draw(this RenderTargetBitmap target, Visual visual)
+        {
+            target.Render(visual);
+            return target;
+        }
+
+        /// <summary>
+        /// The source's drawing rendered with the effect (none when null) and this visual's
+        /// opacity, from the origin to the drawing's far corner. An empty source gives one clear
+        /// pixel.
+        /// </summary>
+        public static ImageSource DrawEffect(this DrawingVisual visual, Visual source, Effect effect)
+        {
+            Rect bounds = VisualTreeHelper.GetContentBounds(source);
+            bounds.Union(new Point(0, 0));
+            visual.Effect = effect;
+            using (DrawingContext context = visual.RenderOpen())
+            {
+                context.DrawDrawing(VisualTreeHelper.GetDrawing(source));
+            }
+            return new RenderTargetBitmap(Math.Max(1, (int)Math.Ceiling(bounds.Right)), Math.Max(1, (int)Math.Ceiling(bounds.Bottom)),
+                96, 96, PixelFormats.Pbgra32).Draw(visual);
+        }
+
+        /// <summary>
+        /// WPF has no call that frees a decoded frame: its pixels go with the last reference to
+        /// it. Called when a pipeline is done with a photo, this collects the frames and bitmaps
+        /// that are no longer referenced, so that their memory is released at once.
+        /// </summary>
+        public static void Clear(this BitmapFrame photo)
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+        }
+
+        /// <summary>
+        /// The bytes as Base64 text, typed as T (string).
+        /// </summary>
+        public static T serialize<T>(this byte[] bytes)
+        {
+            return (T)(object)Convert.ToBase64String(bytes);
+        }
     }
 }
