@@ -23,8 +23,8 @@ namespace PhotoLib
 	public abstract class PhotoProcessor : IPhotoProcessor
 	{
 		/// <summary>
-		/// Shared by all processors. ClearExtensions empties it, and FindByName then throws because
-		/// it falls back on First().
+		/// Shared by all processors; each one adds itself when it is constructed. ClearExtensions
+		/// empties it, and FindByName then throws because it falls back on First().
 		/// </summary>
 		static List<IPhotoProcessor> extensions = new List<IPhotoProcessor>();
 		[XmlIgnore]
@@ -70,6 +70,7 @@ namespace PhotoLib
 		public PhotoProcessor(int order)
 		{
 			this.mOrder = order;
+			extensions.Add(this);
 		}
 
 		public virtual bool HasOwnEnhanceWindow { 
