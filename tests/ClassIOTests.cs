@@ -40,7 +40,7 @@ public class ClassIOTests
         Assert.EndsWith(" c", lines[1]);
         Assert.True(DateTime.TryParse(lines[1].Substring(0, lines[1].Length - 2), out _));
 
-        // Log writes to the program's data folder, which the program itself makes.
+        // Log writes into the program's data folder, and does not make it.
         Directory.CreateDirectory(ClassIO.AppDataFolder);
         string message = "logged " + Guid.NewGuid();
         ClassIO.Log(message);

@@ -16,7 +16,7 @@ public class ExecutionTests
             dispatcher = Dispatcher.CurrentDispatcher;
             ready.Set();
             Dispatcher.Run();
-        });
+        }) { IsBackground = true };
         dispatcherThread.Start();
         ready.Wait();
 
