@@ -52,30 +52,39 @@ namespace PhotoLib
             // element's current size rather than the scaled one.
             double width = img.ActualWidth; double height = img.ActualHeight;
 
-            // Scales the element so its layout becomes 300 by 300; a zero ActualWidth or
-            // ActualHeight gives an infinite scale factor.
-            img.LayoutTransform = new ScaleTransform((300f / width),
-                    (300f / height));
-            img.UpdateLayout();
-
-            RenderTargetBitmap renderbitmap = new RenderTargetBitmap((int)width, (int)height, 96, 96, PixelFormats.Pbgra32);
-            DrawingVisual drawingvisual = new DrawingVisual();
-            using (DrawingContext context = drawingvisual.RenderOpen())
+            // Scales the element so its layout becomes 300 by 300 while it is rendered; its own
+            // layout transform is put back afterwards, also when a zero ActualWidth or ActualHeight
+            // gives an infinite scale factor and the save fails.
+            Transform layoutTransform = img.LayoutTransform;
+            try
             {
-                // A VisualBrush lets the element be painted into a separate visual without
-                // reparenting it.
-                context.DrawRectangle(new VisualBrush(img), null, new System.Windows.Rect(new System.Windows.Point(0, 0), new System.Windows.Point(width, height)));
-                context.Close();
-            }
+                img.LayoutTransform = new ScaleTransform((300f / width),
+                        (300f / height));
+                img.UpdateLayout();
 
-            renderbitmap.Render(drawingvisual);
-            encoder.Frames.Add(BitmapFrame.Create(renderbitmap));
-            using (Stream stream = File.Create(path))
+                RenderTargetBitmap renderbitmap = new RenderTargetBitmap((int)width, (int)height, 96, 96, PixelFormats.Pbgra32);
+                DrawingVisual drawingvisual = new DrawingVisual();
+                using (DrawingContext context = drawingvisual.RenderOpen())
+                {
+                    // A VisualBrush lets the element be painted into a separate visual without
+                    // reparenting it.
+                    context.DrawRectangle(new VisualBrush(img), null, new System.Windows.Rect(new System.Windows.Point(0, 0), new System.Windows.Point(width, height)));
+                    context.Close();
+                }
+
+                renderbitmap.Render(drawingvisual);
+                encoder.Frames.Add(BitmapFrame.Create(renderbitmap));
+                using (Stream stream = File.Create(path))
+                {
+                    encoder.Save(stream);
+
+                }
+                renderbitmap.Clear();
+            }
+            finally
             {
-                encoder.Save(stream);
-
+                img.LayoutTransform = layoutTransform;
             }
-            renderbitmap.Clear();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -117,8 +126,9 @@ namespace PhotoLib
             {
 
                 // ReadBitmapFrame returns null after showing a message when decoding fails, and
-                // the next line would then throw on the null photo.
+                // nothing is written then.
                 BitmapFrame photo = ReadBitmapFrame(photoStream);
+                if (photo == null) return;
 
                 DrawingVisual bottomVisual = new DrawingVisual();
                 DrawingVisual topVisual = new DrawingVisual();
@@ -134,7 +144,7 @@ namespace PhotoLib
                 //////Water
                 if (watermarkPath != null)
                 {
-                    using (Stream waterStream = System.IO.File.Open(watermarkPath, FileMode.Open))
+                    using (Stream waterStream = System.IO.File.OpenRead(watermarkPath))
                     {
                         BitmapImage waterBitmap = new BitmapImage();
                         waterBitmap.BeginInit();
@@ -172,13 +182,12 @@ namespace PhotoLib
                 int outWidth = photo.PixelWidth;
                 int outHeight = photo.PixelHeight;
 
-                // For a quarter turn, the limits are swapped through the aspect ratio so the
-                // bounds apply to the rotated image. With maxX 800 and maxY 600 on a 4000x3000
-                // photo, the limits become 2250 and 5333.
+                // A quarter turn swaps the sides, so the bounds apply to the rotated image. With
+                // maxX 800 and maxY 600 on a 4000x3000 photo, the output is 450x600.
                 if (rotation == 90 || rotation == 270)
                 {
-
-                    AspectResize(ref outWidth, ref outHeight, Convert.ToInt32(outHeight * ((float)maxY / maxX)), (int)(outWidth * ((float)maxX / maxY)));
+                    int side = outWidth; outWidth = outHeight; outHeight = side;
+                    AspectResize(ref outWidth, ref outHeight, maxX, maxY);
                 }
                 else
                 {
@@ -207,6 +216,7 @@ namespace PhotoLib
             {
 
                 BitmapFrame photo = ReadBitmapFrame(photoStream);
+                if (photo == null) return;
 
                 Effect effObj = null;
                 switch (effect)
@@ -222,7 +232,7 @@ namespace PhotoLib
 
                 if (watermarkPath != null)
                 {
-                    using (Stream waterStream = System.IO.File.Open(watermarkPath, FileMode.Open))
+                    using (Stream waterStream = System.IO.File.OpenRead(watermarkPath))
                     {
                         BitmapImage waterBitmap = new BitmapImage();
                         waterBitmap.BeginInit();
@@ -240,21 +250,22 @@ namespace PhotoLib
 
 
 
-                // A null watermarkText is not equal to "" and reaches DrawText, which then fails.
-                if (watermarkText != "")
+                if (!string.IsNullOrEmpty(watermarkText))
                 {
                     // The text is tilted by 10 degrees. It is drawn twice, first in black and then
                     // in white, offset by weight/100 pixels (4 for a weight of 400), which gives a
-                    // shadow.
+                    // shadow. Without an overlay it takes the system's message font, as a new
+                    // control does.
+                    Typeface typeface = overlay == null ? new Typeface(SystemFonts.MessageFontFamily, SystemFonts.MessageFontStyle, SystemFonts.MessageFontWeight, FontStretches.Normal)
+                        : new Typeface(overlay.FontFamily, overlay.FontStyle, overlay.FontWeight, overlay.FontStretch);
+                    double fontSize = overlay == null ? SystemFonts.MessageFontSize : overlay.FontSize;
                     topDC.PushTransform(new RotateTransform(10));
                     topDC.DrawText(new FormattedText(watermarkText,
                         System.Globalization.CultureInfo.GetCultureInfo(1033), FlowDirection.LeftToRight,
-                        new Typeface(overlay.FontFamily, overlay.FontStyle, overlay.FontWeight, overlay.FontStretch),
-                        overlay.FontSize, Brushes.Black), new Point(0, 0));
+                        typeface, fontSize, Brushes.Black), new Point(0, 0));
                     topDC.DrawText(new FormattedText(watermarkText,
                     System.Globalization.CultureInfo.GetCultureInfo(1033), FlowDirection.LeftToRight,
-                    new Typeface(overlay.FontFamily, overlay.FontStyle, overlay.FontWeight, overlay.FontStretch),
-                    overlay.FontSize, Brushes.White), new Point(0 + overlay.FontWeight.ToOpenTypeWeight() / 100, 0 + overlay.FontWeight.ToOpenTypeWeight() / 100));
+                    typeface, fontSize, Brushes.White), new Point(0 + typeface.Weight.ToOpenTypeWeight() / 100, 0 + typeface.Weight.ToOpenTypeWeight() / 100));
                     topDC.Pop();
                 }
 
@@ -276,8 +287,8 @@ namespace PhotoLib
 
                 if (rotation == 90 || rotation == 270)
                 {
-
-                    AspectResize(ref outWidth, ref outHeight, Convert.ToInt32(outHeight * ((float)maxY / maxX)), (int)(outWidth * ((float)maxX / maxY)));
+                    int side = outWidth; outWidth = outHeight; outHeight = side;
+                    AspectResize(ref outWidth, ref outHeight, maxX, maxY);
                 }
                 else
                 {
@@ -302,7 +313,7 @@ namespace PhotoLib
              int rotation, bool createThumbs, string destFolder, bool ignoreRotation, string thumbNamePrefix="")
          {
              string thumbFilePath;
-             using (Stream photoStream = System.IO.File.Open(fileName, FileMode.Open))
+             using (Stream photoStream = System.IO.File.OpenRead(fileName))
              {
 
                  BitmapFrame photo = BitmapFrame.Create(photoStream,
@@ -325,11 +336,8 @@ namespace PhotoLib
                          }
                          if (rotation == 90 || rotation == 270)
                          {
-
-                             // This swaps the ratio the other way round compared with ProcessImage
-                             // (maxX/maxY on height), so the rotated bounds here differ from that
-                             // method.
-                             AspectResize(ref outWidth, ref outHeight, Convert.ToInt32(outHeight * ((float)maxX / maxY)), (int)(outWidth * ((float)maxY / maxX)));
+                             int side = outWidth; outWidth = outHeight; outHeight = side;
+                             AspectResize(ref outWidth, ref outHeight, maxX, maxY);
                          }
                          else
                          {
@@ -359,8 +367,8 @@ namespace PhotoLib
 
                          if (rotation == 90 || rotation == 270)
                          {
-
-                             AspectResize(ref outWidth, ref outHeight, Convert.ToInt32(outHeight * ((float)maxX / maxY)), (int)(outWidth * ((float)maxY / maxX)));
+                             int side = outWidth; outWidth = outHeight; outHeight = side;
+                             AspectResize(ref outWidth, ref outHeight, maxX, maxY);
                          }
                          else
                          {
@@ -386,9 +394,7 @@ namespace PhotoLib
                  }
                  else
                  {
-                     // In this path transformedBitmap wraps the rotated source, not the resized
-                     // thumbnail.
-                     return BitmapFrame.Create(transformedBitmap).ToByteArray().serialize<string>();
+                     return BitmapFrame.Create(thumbnail).ToByteArray().serialize<string>();
                  }
 
              }
@@ -401,11 +407,11 @@ namespace PhotoLib
          public static ImageSource GetThumbnailClone(string fileName, int maxX, int maxY)
          {
 
-             using (Stream photoStream = System.IO.File.Open(fileName, FileMode.Open))
+             using (Stream photoStream = System.IO.File.OpenRead(fileName))
              {
 
                  BitmapFrame photo = BitmapFrame.Create(photoStream,
-                             BitmapCreateOptions.None, BitmapCacheOption.Default);
+                             BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
 
                  BitmapSource thumbnail = photo.Thumbnail;
 
