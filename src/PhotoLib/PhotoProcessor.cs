@@ -171,11 +171,12 @@ namespace PhotoLib
 			var context = new ParserContext();
 			context.XamlTypeMapper = new System.Windows.Markup.XamlTypeMapper(new string[0]);
 		    // Maps the "sys" prefix to System so that templates can use primitive types.
-		    context.XamlTypeMapper.AddMappingProcessingInstruction("sys", "System", this.GetType().Assembly.FullName);
+		    context.XamlTypeMapper.AddMappingProcessingInstruction("sys", "System", typeof(string).Assembly.FullName);
 			context.XmlnsDictionary.Add("", "http://schemas.microsoft.com/winfx/2006/xaml/presentation");
 			context.XmlnsDictionary.Add("x", "http://schemas.microsoft.com/winfx/2006/xaml");
       // The resource must have a ResourceDictionary at its root, or the cast below throws.
       var template = System.Windows.Markup.XamlReader.Load((Stream)res, context);
+			((Stream)res).Dispose();
 			DataTemplate dt = ((ResourceDictionary)template)[resourceKey] as DataTemplate;
 			if (dt == null)
 				return null;
