@@ -111,9 +111,9 @@ namespace PhotoLib
         }
         public static void WriteLine(string logPath, string theMessage, bool showTime = false)
         {
-            if (showTime) Write(logPath, DateTime.Now.ToLocalTime().ToString() + " ");
             lock (_logLock)
             {
+                if (showTime) Write(logPath, DateTime.Now.ToLocalTime().ToString() + " ");
                 var stream = new StreamWriter(logPath, true);
                 stream.WriteLine(theMessage);
                 stream.Flush();
