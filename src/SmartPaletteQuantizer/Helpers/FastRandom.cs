@@ -4,7 +4,7 @@ namespace SmartPaletteQuantizer.Helpers
 {
     public class FastRandom
     {
-        private uint x0;
+        private uint _x0;
         private uint _x1;
         private uint _x2;
         private uint _x3;
@@ -14,8 +14,8 @@ namespace SmartPaletteQuantizer.Helpers
         /// </summary>
         public FastRandom(uint seed)
         {
-            this.x0 = seed;
-            this._x1 = (this.x0 + 521288629U);
+            this._x0 = seed;
+            this._x1 = (this._x0 + 521288629U);
             this._x2 = (this._x1 ^ 362436069U);
             this._x3 = (this._x2 ^ 88675123U);
         }
@@ -29,21 +29,20 @@ namespace SmartPaletteQuantizer.Helpers
             // loop. The result is not kept below upperBound.
             while (upperBound > 0)
             {
-                uint _x1 = this._x1;
-                uint num7 = this.x0 ^ (this.x0 << 11);
-                this.x0 = _x1;
-                uint _x2 = this._x2;
-                _x1 = this._x3;
-                this._x2 = _x1;
-                this._x3 = (_x1 ^ (_x1 >> 0x13)) ^ (num7 ^ (num7 >> 8));
-                num3 += (this.x0 ^ (((num & this.x0) << 10) ^ (num7 ^ (num7 >> 8)))) + this._x3;
-                num2 += (this._x3 ^ (((_x1 & _x2) << 10) ^ num7)) + num3;
-                num += this.x0 ^ ((this.x0 >> 0) & (this.x0 ^ ((0xfffaU + this._x3) + num3)));
+                uint t = this._x0 ^ (this._x0 << 11);
+                this._x0 = this._x1;
+                uint x2 = this._x2;
+                uint x3 = this._x3;
+                this._x2 = x3;
+                this._x3 = (x3 ^ (x3 >> 0x13)) ^ (t ^ (t >> 8));
+                num3 += (this._x0 ^ (((num & this._x0) << 10) ^ (t ^ (t >> 8)))) + this._x3;
+                num2 += (this._x3 ^ (((x3 & x2) << 10) ^ t)) + num3;
+                num += this._x0 ^ (this._x0 & (this._x0 ^ ((0xfffaU + this._x3) + num3)));
                 upperBound--;
             }
             // In the default unchecked context these casts and sums wrap, so the result can be
             // negative.
-            return (((int)this.x0) + (((int)num) + ((int)num3)));
+            return (((int)this._x0) + (((int)num) + ((int)num3)));
         }
     }
 }
