@@ -138,8 +138,8 @@ namespace PhotoLib
                 bottomDC.DrawImage(photo, new System.Windows.Rect(0, 0, photo.PixelWidth, photo.PixelHeight));
 
                 bottomDC.Close();
-                BitmapSource bottomBitmap = new RenderTargetBitmap(photo.PixelWidth, photo.PixelHeight, 96, 96, PixelFormats.Default);
-                ((RenderTargetBitmap)bottomBitmap).Render(bottomVisual);
+                RenderTargetBitmap bottomBitmap = new RenderTargetBitmap(photo.PixelWidth, photo.PixelHeight, 96, 96, PixelFormats.Default);
+                bottomBitmap.Render(bottomVisual);
 
                 //////Water
                 if (watermarkPath != null)
@@ -160,8 +160,8 @@ namespace PhotoLib
 
 
                 topDC.Close();
-                BitmapSource topBitmap = new RenderTargetBitmap(photo.PixelWidth, photo.PixelHeight, 96, 96, PixelFormats.Default);
-                ((RenderTargetBitmap)topBitmap).Render(topVisual);
+                RenderTargetBitmap topBitmap = new RenderTargetBitmap(photo.PixelWidth, photo.PixelHeight, 96, 96, PixelFormats.Default);
+                topBitmap.Render(topVisual);
 
                 BitmapFrame outFrame;
 
@@ -198,7 +198,7 @@ namespace PhotoLib
                 // rotated bitmap into a target of that size.
                 TransformedBitmap btf = new TransformedBitmap(outFrame, new RotateTransform(rotation));
                 SaveBitmapFrame(outPath, BitmapFrame.Create(
-                    (new RenderTargetBitmap(outWidth, outHeight, 96, 96, PixelFormats.Default) { }).Draw(btf)
+                    new RenderTargetBitmap(outWidth, outHeight, 96, 96, PixelFormats.Default).Draw(btf)
                     ), quality);
                 photo.Clear();
 
@@ -221,7 +221,7 @@ namespace PhotoLib
                 Effect effObj = null;
                 switch (effect)
                 {
-                    case "Invert": effObj = (new InvertEffect { }); break;
+                    case "Invert": effObj = new InvertEffect(); break;
                 }
                 DrawingVisual bottomVisual = new DrawingVisual();
                 DrawingVisual topVisual = new DrawingVisual();
@@ -242,9 +242,9 @@ namespace PhotoLib
                         double effWidth, effHeight;
                         //fit to minimum dimention
                         DrawImageHelper.CalcOverlayScaleRatio(photo.PixelWidth, photo.PixelHeight, waterBitmap.PixelWidth, waterBitmap.PixelHeight, out effWidth, out effHeight);
-                        double topX = (photo.PixelWidth - effWidth) / 2;
-                        double leftY = (photo.PixelHeight - effHeight) / 2;
-                        topDC.DrawImage(waterBitmap, new Rect(topX, leftY, effWidth, effHeight));
+                        double leftX = (photo.PixelWidth - effWidth) / 2;
+                        double topY = (photo.PixelHeight - effHeight) / 2;
+                        topDC.DrawImage(waterBitmap, new Rect(leftX, topY, effWidth, effHeight));
                     }
                 }
 
@@ -265,20 +265,20 @@ namespace PhotoLib
                         typeface, fontSize, Brushes.Black), new Point(0, 0));
                     topDC.DrawText(new FormattedText(watermarkText,
                     System.Globalization.CultureInfo.GetCultureInfo(1033), FlowDirection.LeftToRight,
-                    typeface, fontSize, Brushes.White), new Point(0 + typeface.Weight.ToOpenTypeWeight() / 100, 0 + typeface.Weight.ToOpenTypeWeight() / 100));
+                    typeface, fontSize, Brushes.White), new Point(typeface.Weight.ToOpenTypeWeight() / 100, typeface.Weight.ToOpenTypeWeight() / 100));
                     topDC.Pop();
                 }
 
                 topDC.Close();
                 // The overlay must be closed before it is drawn into the bottom context. The
                 // bottom context must stay open until this composite is added.
-                bottomDC.DrawImage((new DrawingVisual() { Opacity = .2f }).DrawEffect(topVisual, effObj ?? null),
+                bottomDC.DrawImage((new DrawingVisual() { Opacity = .2f }).DrawEffect(topVisual, effObj),
                     new Rect(0, 0, photo.PixelWidth, photo.PixelHeight)
                     );
                 bottomDC.Close();
 
-                BitmapSource bottomBitmap = new RenderTargetBitmap(photo.PixelWidth, photo.PixelHeight, 96, 96, PixelFormats.Default);
-                ((RenderTargetBitmap)bottomBitmap).Render(bottomVisual);
+                RenderTargetBitmap bottomBitmap = new RenderTargetBitmap(photo.PixelWidth, photo.PixelHeight, 96, 96, PixelFormats.Default);
+                bottomBitmap.Render(bottomVisual);
 
 
 
@@ -297,7 +297,7 @@ namespace PhotoLib
 
                 TransformedBitmap btf = new TransformedBitmap(BitmapFrame.Create(bottomBitmap), new RotateTransform(rotation));
                 SaveBitmapFrame(outPath, BitmapFrame.Create(
-                    (new RenderTargetBitmap(outWidth, outHeight, 96, 96, PixelFormats.Default) { }).Draw(btf)
+                    new RenderTargetBitmap(outWidth, outHeight, 96, 96, PixelFormats.Default).Draw(btf)
                     ), quality);
 
 
@@ -451,13 +451,13 @@ namespace PhotoLib
             {
                 // Rounds to the nearest value, with ties going to even, through Convert.ToInt32.
                 // The width check runs first, so the height check sees the already reduced height.
-                sizeY = Convert.ToInt32((maxX / (double)sizeX) * (double)sizeY);
+                sizeY = Convert.ToInt32((maxX / (double)sizeX) * sizeY);
                 sizeX = maxX;
             }
 
             if (sizeY > maxY)
             {
-                sizeX = Convert.ToInt32((maxY / (double)sizeY) * (double)sizeX);
+                sizeX = Convert.ToInt32((maxY / (double)sizeY) * sizeX);
                 sizeY = maxY;
 
             }
@@ -478,8 +478,8 @@ namespace PhotoLib
              }
              bottomDC.Close();
 
-             BitmapSource bottomBitmap = new RenderTargetBitmap(photo.PixelWidth, photo.PixelHeight, 96, 96, PixelFormats.Default);
-             ((RenderTargetBitmap)bottomBitmap).Render(bottomVisual);
+             RenderTargetBitmap bottomBitmap = new RenderTargetBitmap(photo.PixelWidth, photo.PixelHeight, 96, 96, PixelFormats.Default);
+             bottomBitmap.Render(bottomVisual);
 
              return BitmapFrame.Create(bottomBitmap);
          }
@@ -562,8 +562,8 @@ namespace PhotoLib
         {
             using (var memStream = new MemoryStream())
             {
-                BitmapEncoder photoEncoder = new JpegBitmapEncoder(); 
-                        ((JpegBitmapEncoder)photoEncoder).QualityLevel = 100;
+                JpegBitmapEncoder photoEncoder = new JpegBitmapEncoder(); 
+                        photoEncoder.QualityLevel = 100;
                 photoEncoder.Frames.Add(targetFrame);
      
                 photoEncoder.Save(memStream);
