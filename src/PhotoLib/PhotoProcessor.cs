@@ -60,7 +60,7 @@ namespace PhotoLib
 			PhotoProcessor p;
 			p = (PhotoProcessor)(from ext in extensions
                 where ext.InternalName == name
-                select ext).FirstOrDefault<IPhotoProcessor>() as PhotoProcessor;
+                select ext).FirstOrDefault<IPhotoProcessor>();
 			// if processor cannot be found, return a default one
 			if(p == null)
 				p = (PhotoProcessor)extensions.First();
@@ -165,7 +165,7 @@ namespace PhotoLib
 		/// </summary>
 		DataTemplate GetDataTemplate(string resourceKey)
 		{
-      object res = this.GetType().Assembly.GetManifestResourceStream(this.GetType().Name + ".xaml");
+      Stream res = this.GetType().Assembly.GetManifestResourceStream(this.GetType().Name + ".xaml");
 			if (res == null)
 				return null;
 			var context = new ParserContext();
@@ -175,8 +175,8 @@ namespace PhotoLib
 			context.XmlnsDictionary.Add("", "http://schemas.microsoft.com/winfx/2006/xaml/presentation");
 			context.XmlnsDictionary.Add("x", "http://schemas.microsoft.com/winfx/2006/xaml");
       // The resource must have a ResourceDictionary at its root, or the cast below throws.
-      var template = System.Windows.Markup.XamlReader.Load((Stream)res, context);
-			((Stream)res).Dispose();
+      var template = System.Windows.Markup.XamlReader.Load(res, context);
+			res.Dispose();
 			DataTemplate dt = ((ResourceDictionary)template)[resourceKey] as DataTemplate;
 			if (dt == null)
 				return null;
