@@ -113,7 +113,7 @@ namespace PhotoLib
         {
             lock (_logLock)
             {
-                if (showTime) Write(logPath, DateTime.Now.ToLocalTime().ToString() + " ");
+                if (showTime) Write(logPath, DateTime.Now.ToString() + " ");
                 var stream = new StreamWriter(logPath, true);
                 stream.WriteLine(theMessage);
                 stream.Flush();

@@ -80,8 +80,8 @@ namespace PhotoLib
     /// </summary>
     public static void Execute(Action anAction, double afterInterval, Dispatcher dispatcher)
     {
-      var ad = new DelayedExecution();
-      ad.Initialize(afterInterval, anAction, dispatcher);
+      var execution = new DelayedExecution();
+      execution.Initialize(afterInterval, anAction, dispatcher);
     }
 
   }

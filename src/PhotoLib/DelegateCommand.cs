@@ -10,13 +10,13 @@ namespace PhotoLib
 
     public DelegateCommand(Action<object> execute)
     {
-      _execute += execute;
+      _execute = execute;
     }
 
     public DelegateCommand(Action<object> execute, Predicate<object> canExecute)
     {
       _canExecute = canExecute;
-      _execute += execute;
+      _execute = execute;
     }
 
     #region ICommand Members
